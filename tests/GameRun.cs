@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Drives the host as a player would, from a fresh engine and an empty persistent data folder.
+public class GameRun : IDisposable
+{
+    public readonly string DataPath = Path.Combine(Path.GetTempPath(), "kitty-tests-" + Guid.NewGuid().ToString("N"));
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    public GameRun()
+    {
+        Directory.CreateDirectory(DataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
+        Environment.SetEnvironmentVariable("STANDIN_SERVER", null);
+        Environment.SetEnvironmentVariable("FB_USER_ID", null);
+        Console.SetOut(output);
+    }
+
+    public void Launch(int seed = 7) { Host.Start(seed); }
+
+    // Runs the commands and returns what they printed.
+    public string Do(params string[] commands)
+    {
+        int start = output.GetStringBuilder().Length;
+        foreach (string command in commands) Host.Run(command);
+        return output.ToString().Substring(start);
+    }
+
+    public string Log { get { return output.ToString(); } }
+
+    public T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+    public GameObject Object(string name) { return Engine.All(false).First(o => o.name == name); }
+
+    // The key that climbs to the next step, read from the path as the screen shows it.
+    public string KeyToNextStep(bool right = true)
+    {
+        Vector3 cursor = GameObject.Find("PlayerPos").transform.position;
+        GameObject next = Find<CubePathGenerator>().mCubePath.Where(c => c != null && c.CompareTag("Cube") && c.transform.position.y > cursor.y + 0.1f)
+            .OrderBy(c => c.transform.position.y).First();
+        bool toTheRight = next.transform.position.x > cursor.x;
+        return toTheRight == right ? "key RightArrow" : "key LeftArrow";
+    }
+
+    public string Climb(int steps)
+    {
+        string printed = "";
+        for (int i = 0; i < steps; i++) printed += Do(KeyToNextStep(), "wait 0.2");
+        return printed;
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+}
