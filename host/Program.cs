@@ -51,7 +51,9 @@ public static class Host
             case "click":
                 Button button = Engine.All().Select(go => go.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == argument && b.interactable);
                 if (button == null) Console.WriteLine("no active button " + argument);
-                else button.onClick.Invoke();
+                else
+                    try { button.onClick.Invoke(); }
+                    catch (Exception e) { Engine.LogException(e); }
                 break;
             case "key":
                 Engine.pressedKey = Enum.Parse<KeyCode>(argument);

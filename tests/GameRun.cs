@@ -55,6 +55,23 @@ public class GameRun : IDisposable
         return printed;
     }
 
+    // The key that jumps into an obstacle beside the next step, after climbing to one.
+    public string ClimbToObstacle()
+    {
+        for (int i = 0; i < 80; i++)
+        {
+            Vector3 c = GameObject.Find("PlayerPos").transform.position;
+            foreach (GameObject o in GameObject.FindGameObjectsWithTag("Obstacle"))
+            {
+                Vector3 p = o.transform.position;
+                if (Mathf.Abs(p.y - 1 - (c.y + 0.647f)) < 0.01f && Mathf.Abs(Mathf.Abs(p.x - c.x) - 0.539f) < 0.01f)
+                    return p.x > c.x ? "key RightArrow" : "key LeftArrow";
+            }
+            Climb(1);
+        }
+        return null;
+    }
+
     public void Dispose()
     {
         Console.SetOut(console);
