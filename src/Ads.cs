@@ -48,6 +48,7 @@ public class Ads : MonoBehaviour
 
 		Invoke("Initialize_Rewarded", 1f);
 		Invoke("Initialize_SE_Interstitial", 1f);
+		Invoke("Initialize_GP_Interstitial", 1f);
 		Invoke("InitializeBanner", 1f);
 	}
 
@@ -60,6 +61,7 @@ public class Ads : MonoBehaviour
 		_Rewarded_Ad.OnAdStarted += HandleRewardBasedVideoStarted;
 		_Rewarded_Ad.OnAdClosed += HandleRewardBasedVideoClosed;
 		_Rewarded_Ad.OnAdCompleted += HandleRewardBasedVideoComplete;
+		_Rewarded_Ad.OnAdRewarded += HandleRewardBasedVideoRewarded;
 		_Rewarded_Ad.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
 		RewardeAdRequest ();
 	}
