@@ -100,7 +100,7 @@ public static class Host
         }
         CubePathGenerator path = UnityEngine.Object.FindObjectOfType(typeof(CubePathGenerator)) as CubePathGenerator;
         GameObject cursor = GameObject.Find("PlayerPos");
-        if (path != null && cursor != null && path.mCubePath != null)
+        if (path != null && cursor != null && GameObject.Find("GameplayUI") != null)
         {
             float x = cursor.transform.position.x;
             string steps = "";

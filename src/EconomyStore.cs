@@ -61,6 +61,8 @@ public class EconomyStore : MonoBehaviour
     void Start()
     {
         IAPManager.Instance.store = this;
+        Coin = PlayerPrefs.GetInt("Coins");
+        ShowCoins(0);
         PlayerPrefs.SetInt("0", 1);
         PlayerPrefs.SetInt("Themes0", 1);
         SelectTheme(PlayerPrefs.GetInt("ThemeID"));
