@@ -82,7 +82,6 @@ public class EndOfRunTests
             screen = game.Do("click MainMenuButton", "wait 0.1", "show");
             Assert.Contains("== MainMenu ==", screen);
             Assert.DoesNotContain("== GameplayUI ==", screen);
-            Assert.DoesNotContain("[exception]", game.Log);
         }
     }
 }

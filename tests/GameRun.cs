@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,6 +27,34 @@ public class GameRun : IDisposable
     }
 
     public void Launch(int seed = 7) { Host.Start(seed); }
+
+    ScoreServer server;
+    public string ServerUrl;
+
+    // The score server on a free loopback port, the game pointed at it and signed in as 1001.
+    public void StartServer(string user = "1001")
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = new ScoreServer(port, "{\"data\":[{\"id\":\"2001\",\"name\":\"Mia\"},{\"id\":\"2002\",\"name\":\"Leo\"},{\"id\":\"2003\",\"name\":\"Ava\"}]}");
+        server.Start();
+        ServerUrl = "http://127.0.0.1:" + port;
+        Environment.SetEnvironmentVariable("STANDIN_SERVER", ServerUrl);
+        Environment.SetEnvironmentVariable("FB_USER_ID", user);
+    }
+
+    public void Submit(string id, int score)
+    {
+        using (HttpClient client = new HttpClient())
+            client.PostAsync(ServerUrl + "/fbleaderboard/app/scores/submit", new FormUrlEncodedContent(new Dictionary<string, string> { { "fbid", id }, { "score", score.ToString() } })).Wait();
+    }
+
+    public string Board()
+    {
+        using (HttpClient client = new HttpClient()) return client.GetStringAsync(ServerUrl + "/fbleaderboard/app/scores_global?per_page=100&page=1").Result;
+    }
 
     // Runs the commands and returns what they printed.
     public string Do(params string[] commands)
@@ -75,6 +107,8 @@ public class GameRun : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        if (server != null) server.Stop();
         try { Directory.Delete(DataPath, true); } catch (IOException) { }
+        Assert.DoesNotContain("[exception]", Log);
     }
 }

@@ -38,7 +38,6 @@ public class PlayTests
             Assert.True(path.mCubePath.Count > 12);
             Assert.True(path.count2 > 0);
             Assert.True(Camera.main.transform.position.y > cameraStart + 5);
-            Assert.DoesNotContain("[exception]", game.Log);
         }
     }
 }
