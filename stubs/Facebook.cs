@@ -15,7 +15,7 @@ namespace Facebook.Unity
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result);
 
-    public enum HttpMethod { GET, POST }
+    public enum HttpMethod { GET }
 
     public interface ILoginResult { }
     public interface IShareResult { }

@@ -120,10 +120,7 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
-    public struct LayerMask
-    {
-        public int value;
-    }
+    public struct LayerMask { }
 
     public static class Mathf
     {

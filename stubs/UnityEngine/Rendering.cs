@@ -1,5 +1,6 @@
 // Stand-in for the engine's camera, renderers, textures (PNG through BigGustave), sound, animation
-// and immediate-mode GUI. Nothing is drawn: state is kept so that the host can print it.
+// and immediate-mode GUI. Nothing is drawn: state is kept so that the host can print it, and a
+// clip's end event and an Animator's state exit are called as the engine would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -145,11 +146,9 @@ namespace UnityEngine
     {
         internal string exitTrigger;
         internal List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
-        internal string lastTrigger;
 
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
             if (enabled && name == exitTrigger)
                 foreach (StateMachineBehaviour b in behaviours) b.OnStateExit(this, new AnimatorStateInfo(), 0);
         }

@@ -5,7 +5,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum TimeScope { Today, Week, AllTime }
+    public enum TimeScope { Today, AllTime }
 
     public interface ILocalUser
     {
