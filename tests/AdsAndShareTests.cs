@@ -46,7 +46,7 @@ public class AdsAndShareTests
             game.Launch();
             game.Do("wait 1.5", "click PlayGameButton");
             game.Climb(2);
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult");
+            game.LoseRun();
             string screen = game.Do("click TakeScreenShot", "show");
             Assert.Contains("ScreenShotScore: 2", screen);
             Assert.DoesNotContain("[RestartGame]", screen);
@@ -64,37 +64,32 @@ public class AdsAndShareTests
         }
     }
 
-    [Fact]
-    public void RatePromptOnTheSecondGameOver()
+    static void TwoGameOvers(GameRun game)
     {
-        using (GameRun game = new GameRun())
-        {
-            game.Launch();
-            game.Do("wait 1.5", "click PlayGameButton", game.KeyToNextStep(false), "wait 1", "click ShowResult", "click RestartGame", "wait 0.1");
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult");
-            Assert.Contains("== FeedBackPanel ==", game.Do("show"));
-            Assert.Contains("[open url] https://play.google.com/store/apps/details?id=", game.Do("click FeedBackButtonPressed"));
-            Assert.Contains("== GameOverUI ==", game.Do("show"));
-
-            game.Launch();
-            game.Do("wait 1.5", "click PlayGameButton", game.KeyToNextStep(false), "wait 1", "click ShowResult", "click RestartGame", "wait 0.1");
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult");
-            Assert.DoesNotContain("== FeedBackPanel ==", game.Do("show"));
-        }
+        game.Launch();
+        game.Do("wait 1.5", "click PlayGameButton");
+        game.LoseRun();
+        game.Do("click RestartGame", "wait 0.1");
+        game.LoseRun();
     }
 
     [Fact]
-    public void NoThanksGoesToGameOver()
+    public void RatePromptOnTheSecondGameOverUntilRated()
     {
         using (GameRun game = new GameRun())
         {
-            game.Launch();
-            game.Do("wait 1.5", "click PlayGameButton", game.KeyToNextStep(false), "wait 1", "click ShowResult", "click RestartGame", "wait 0.1");
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult", "click NoThanksButtonPressed");
-            string screen = game.Do("show");
+            TwoGameOvers(game);
+            Assert.Contains("== FeedBackPanel ==", game.Do("show"));
+            string screen = game.Do("click NoThanksButtonPressed", "show");
             Assert.Contains("== GameOverUI ==", screen);
             Assert.DoesNotContain("== FeedBackPanel ==", screen);
-            Assert.Equal(0, PlayerPrefs.GetInt("FeedBack"));
+
+            TwoGameOvers(game);
+            Assert.Contains("[open url] https://play.google.com/store/apps/details?id=", game.Do("click FeedBackButtonPressed"));
+            Assert.Contains("== GameOverUI ==", game.Do("show"));
+
+            TwoGameOvers(game);
+            Assert.DoesNotContain("== FeedBackPanel ==", game.Do("show"));
         }
     }
 
@@ -118,7 +113,11 @@ public class AdsAndShareTests
             Assert.DoesNotContain("[RemoveAds]", screen);
             Assert.False(game.Object("RemoveAdsPrice").activeSelf);
             for (int i = 0; i < 4; i++)
-                game.Do("click BackToManiMenu", "click PlayGameButton", game.KeyToNextStep(false), "wait 1", "click ShowResult", "click NoThanksButtonPressed", "click MainMenuButton", "wait 0.1", "click OpenStore");
+                {
+                game.Do("click BackToManiMenu", "click PlayGameButton");
+                game.LoseRun();
+                game.Do("click NoThanksButtonPressed", "click MainMenuButton", "wait 0.1", "click OpenStore");
+            }
             Assert.DoesNotContain("[ads] banner shown", game.Log);
             Assert.DoesNotContain("[ads] interstitial shown", game.Log);
         }
@@ -136,7 +135,7 @@ public class AdsAndShareTests
             for (int i = 1; i <= 4; i++)
             {
                 if (i > 1) Assert.Equal(i == 4, game.Do("click PlayGameButton").Contains("[ads] interstitial shown"));
-                Assert.Equal(i == 4, game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult").Contains("[ads] interstitial shown"));
+                Assert.Equal(i == 4, game.LoseRun().Contains("[ads] interstitial shown"));
                 Assert.Contains("banner: hidden", game.Do("click NoThanksButtonPressed", "click MainMenuButton", "wait 0.1", "show"));
             }
             Assert.DoesNotContain("[ads] interstitial shown", game.Do("click PlayGameButton"));

@@ -71,14 +71,15 @@ public class EndOfRunTests
             game.Launch();
             game.Do("wait 1.5", "click PlayGameButton");
             game.Climb(1);
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult");
+            game.LoseRun();
             string screen = game.Do("click RestartGame", "wait 0.1", "show");
             Assert.Contains("== GameplayUI ==", screen);
             Assert.Contains("Score: 0", screen);
             game.Climb(1);
             Assert.Contains("Score: 1", game.Do("show"));
 
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult", "click NoThanksButtonPressed");
+            game.LoseRun();
+            game.Do("click NoThanksButtonPressed");
             screen = game.Do("click MainMenuButton", "wait 0.1", "show");
             Assert.Contains("== MainMenu ==", screen);
             Assert.DoesNotContain("== GameplayUI ==", screen);

@@ -80,6 +80,12 @@ public class GameRun : IDisposable
         return toTheRight == right ? "key RightArrow" : "key LeftArrow";
     }
 
+    // Jumps to the wrong side and skips the video offer to the result.
+    public string LoseRun()
+    {
+        return Do(KeyToNextStep(false), "wait 1", "click ShowResult");
+    }
+
     public string Climb(int steps)
     {
         string printed = "";

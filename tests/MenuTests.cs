@@ -37,7 +37,7 @@ public class MenuTests
 
             game.Launch();
             game.Do("wait 1.5", "click PlayGameButton");
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult");
+            game.LoseRun();
             string screen = game.Do("key Escape", "show");
             Assert.Contains("== MainMenu ==", screen);
             Assert.DoesNotContain("== GameOverUI ==", screen);

@@ -18,14 +18,16 @@ public class SocialTests
             Assert.Contains("[play games] signed in", game.Log);
             game.Do("wait 1.5", "click PlayGameButton");
             game.Climb(3);
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult", "click MainMenuButton", "wait 0.1");
+            game.LoseRun();
+            game.Do("click MainMenuButton", "wait 0.1");
             Assert.Contains("(AllTime): best 3", game.Do("click ShowLeaderboardUIAllTime"));
             Assert.Contains("YOUR_ACHIEVEMENT_ID_AMATEUR 3", game.Do("click ShowAchievements"));
 
             Assert.Contains("[play games] signed out", game.Do("click OnLogOut"));
             game.Do("click PlayGameButton");
             game.Climb(4);
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult", "click NoThanksButtonPressed");
+            game.LoseRun();
+            game.Do("click NoThanksButtonPressed");
             Assert.Contains("(Today): best 3", game.Do("click MainMenuButton", "wait 0.1", "click ShowLeaderboardToday"));
             Assert.Contains("[play games] signed in", game.Do("click OnLogOut", "click LogIn"));
         }
@@ -51,7 +53,7 @@ public class SocialTests
             Assert.Equal("1001", FacebookScript.mInstance.GetUserFBId());
             game.Do("click PlayGameButton");
             game.Climb(35);
-            game.Do(game.KeyToNextStep(false), "wait 1", "click ShowResult");
+            game.LoseRun();
             Assert.Contains("{\"fbid\":\"1001\",\"score\":35}", game.Board());
 
             game.Do("click MainMenuButton", "wait 0.1", "click Leaderboard", "wait 0.5", "click Logout", "wait 1");

@@ -310,7 +310,6 @@ namespace UnityEngine
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
             else roots.Remove(go);
             MarkDestroyed(go);
-            routines.RemoveAll(r => r.owner.destroyed);
         }
 
         static void MarkDestroyed(GameObject go)
