@@ -134,7 +134,7 @@ public static class Host
         SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
         if (sprite != null) line += ", sprite " + sprite.sprite?.name;
         Renderer renderer = go.GetComponent<Renderer>();
-        if (renderer?.material != null) line += ", material " + renderer.material.name + " offset " + renderer.material.mainTextureOffset;
+        if (renderer?.material != null) line += ", material " + renderer.material.name + " " + renderer.material.color + " offset " + renderer.material.mainTextureOffset;
         Image image = go.GetComponent<Image>();
         if (image != null) line += ", image " + image.sprite?.name + " " + image.color + " fill " + image.fillAmount;
         Text text = go.GetComponent<Text>();

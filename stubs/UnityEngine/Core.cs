@@ -49,7 +49,7 @@ namespace UnityEngine
             get
             {
                 string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-                if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".jumpkitty");
+                if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".staircase-arcade");
                 Directory.CreateDirectory(path);
                 return path;
             }
