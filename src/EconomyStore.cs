@@ -285,7 +285,7 @@ public class EconomyStore : MonoBehaviour
                     checkPlayerUnlockInfo(playerID);
                 }
             }
-            else
+            else if (i != PlayerID || PlayerPrefs.GetInt(playerID.ToString()) == 1)
             {
                 players[i].GetComponent<Image>().color = new Color(35f / 255.0f, 239f / 255.0f, 128f / 255.0f, 0f);
                 players[i].GetComponent<Animation>().Stop();
@@ -396,6 +396,7 @@ public class EconomyStore : MonoBehaviour
             {
                 Coin -= Cost[playerID];
                 PlayerPrefs.SetInt("Coins", Coin);
+                ShowCoins(0);
                 PlayerPrefs.SetInt(playerID.ToString(), 1);
                 CharacterAlpha();
                 mUnlock.SetActive(false);
@@ -602,7 +603,7 @@ public class EconomyStore : MonoBehaviour
                     CheckThemeUnlock(themeID);
                 }
             }
-            else
+            else if (i != ThemeID || PlayerPrefs.GetInt("Themes" + themeID) == 1)
             {
                 Themes[i].GetComponent<Outline>().enabled = false;
                 Themes[i].GetComponent<Animation>().Stop();

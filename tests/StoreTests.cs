@@ -124,7 +124,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void BuyingWithTooFewCoinsShowsThePopUpAndKeepsTheLock()
+    public void BuyingWithTooFewCoinsShowsThePopUpElseUnlocksAndShowsTheRest()
     {
         using (GameRun game = new GameRun())
         {
@@ -134,6 +134,13 @@ public class StoreTests
             Assert.Contains("PopUp: You Don't Have Enough Coins.", game.Do("show"));
             Assert.Equal(0, PlayerPrefs.GetInt("4"));
             Assert.DoesNotContain("PopUp:", game.Do("wait 3", "show"));
+
+            PlayerPrefs.SetInt("Coins", 150);
+            game.Launch();
+            game.Do("wait 1.5", "click OpenStore");
+            game.Find<EconomyStore>().BuyButton(4);
+            Assert.Equal(1, PlayerPrefs.GetInt("4"));
+            Assert.Contains("StoreCoins: 50", game.Do("show"));
         }
     }
 }
