@@ -119,6 +119,7 @@ public class FacebookScript : MonoBehaviour
                 break;
             case NetworkReachability.NotReachable:
             default:
+                mLoginInStart = false;
                 return;
         }
 
@@ -200,6 +201,7 @@ public class FacebookScript : MonoBehaviour
         else
         {
             Debug.Log("User cancelled login");
+            mLoginInStart = false;
             mLeaderboard.gameObject.SetActive(false);
         }
     }
@@ -258,7 +260,7 @@ public class FacebookScript : MonoBehaviour
             if (result.RawResult != string.Empty)
             {
                 var dictionary = (Dictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(result.RawResult);
-                var friendsList = (List<object>)dictionary["data"];
+                var friendsList = dictionary.ContainsKey("data") ? (List<object>)dictionary["data"] : new List<object>();
                 Debug.Log(result.RawResult);
                 mFriendsIds = new string[friendsList.Count + 1];
 
@@ -343,6 +345,7 @@ public class FacebookScript : MonoBehaviour
                 if (www.isNetworkError || www.isHttpError)
                 {
                     Debug.Log(www.error);
+                    GetFriendsPlayingThisGame();
                 }
                 else
                 {

@@ -91,8 +91,8 @@ public class SocialLeaderBoard : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Clears both lists and resets page, rank and scroll, so a reopened board starts at page 1,
-	/// rank 1, at the top.
+	/// Clears both lists and resets page, paging flag, rank and scroll, so a reopened board starts
+	/// at page 1, rank 1, at the top, and asks for page 2 only after a full page 1.
 	/// </summary>
 	void RemoveChilds(){
 		int ChildCount = mLBContent.childCount;
@@ -104,6 +104,7 @@ public class SocialLeaderBoard : MonoBehaviour {
 			GameObject.Destroy( mGlobalContent.GetChild (i).gameObject);
 		}
 		pageCount = 1;
+		onetime = true;
 		FriendsScrollReact.GetComponent <ScrollRect> ().normalizedPosition =new Vector2(1,1);
 		GlobalScrollReact.GetComponent <ScrollRect> ().normalizedPosition =new Vector2(1,1);
         RankCounterForGlobal = 1;
@@ -124,8 +125,8 @@ public class SocialLeaderBoard : MonoBehaviour {
 			GameObject cell = (GameObject)Instantiate (mLBCellprafab);
 			cell.GetComponent<Image> ().sprite = mDarkBg;
 			cell.transform.Find("place_holder").GetComponent<Image> ().sprite = Resources.Load <Sprite>("leaderboard/Icon_Border_me");
-			cell.transform.Find("score").GetComponent<Text> ().color =new Color(255,162,0,255);
-			cell.transform.Find("name").GetComponent<Text> ().color =new Color(255,162,0,255);
+			cell.transform.Find("score").GetComponent<Text> ().color =new Color(1f, 162f / 255.0f, 0f, 1f);
+			cell.transform.Find("name").GetComponent<Text> ().color =new Color(1f, 162f / 255.0f, 0f, 1f);
 			cell.transform.Find("name").GetComponent<Text> ().text = "me";
 			cell.transform.Find("score").GetComponent<Text> ().text = textData;
 			cell.transform.SetParent (mLBContent);
@@ -149,8 +150,8 @@ public class SocialLeaderBoard : MonoBehaviour {
 			}
 			if (id == FacebookScript.mInstance.mFBUserId) {
 				cell.transform.Find("place_holder").GetComponent<Image> ().sprite = Resources.Load <Sprite>("leaderboard/Icon_Border_me");
-				cell.transform.Find("score").GetComponent<Text> ().color =new Color(255,162,0,255);
-				cell.transform.Find("name").GetComponent<Text> ().color =new Color(255,162,0,255);
+				cell.transform.Find("score").GetComponent<Text> ().color =new Color(1f, 162f / 255.0f, 0f, 1f);
+				cell.transform.Find("name").GetComponent<Text> ().color =new Color(1f, 162f / 255.0f, 0f, 1f);
 			}
 	
 			cell.transform.Find("name").GetComponent<Text> ().text = FacebookScript.mInstance.GetFBName (id);
@@ -187,7 +188,8 @@ public class SocialLeaderBoard : MonoBehaviour {
 
 	/// <summary>
 	/// Shows fbid's picture from the cache file persistentDataPath/fbid.png when it exists.
-	/// Otherwise it downloads from the Graph API and writes the cache.
+	/// Otherwise it downloads from the Graph API and writes the cache; a failed download leaves the
+	/// row blank and writes nothing.
 	/// </summary>
 	IEnumerator DownloadData(string fbid, Transform image){
 		string baseDir = System.IO.Path.GetFullPath (Application.persistentDataPath + "/");
@@ -203,14 +205,18 @@ public class SocialLeaderBoard : MonoBehaviour {
 			image.GetComponent<Image> ().sprite = LoadSprite (path);
 		} else {
 			string url = "https://graph.facebook.com/" + fbid + "/picture?height=256";
-			WWW www = new WWW (url);
-			yield return www;
-			Debug.Log ("Loaded");
-			image.GetComponent<Image> ().sprite = UnityEngine.Sprite.Create (www.texture, new Rect (0.0f, 0.0f, www.texture.width,www.texture.height), Vector2.zero);
-			byte[] byteArray = www.texture.EncodeToPNG();
+			using (WWW www = new WWW (url)) {
+				yield return www;
+				if (!string.IsNullOrEmpty (www.error)) {
+					yield break;
+				}
+				Debug.Log ("Loaded");
+				Texture2D texture = www.texture;
+				image.GetComponent<Image> ().sprite = UnityEngine.Sprite.Create (texture, new Rect (0.0f, 0.0f, texture.width,texture.height), Vector2.zero);
+				byte[] byteArray = texture.EncodeToPNG();
 
-			System.IO.File.WriteAllBytes (path, byteArray);
-
+				System.IO.File.WriteAllBytes (path, byteArray);
+			}
 		}
 	}
 	Sprite LoadSprite(string path){
@@ -346,8 +352,8 @@ public class SocialLeaderBoard : MonoBehaviour {
 			}
 			if (id == FacebookScript.mInstance.mFBUserId) {
 				cell.transform.Find("place_holder").GetComponent<Image> ().sprite = Resources.Load <Sprite>("leaderboard/Icon_Border_me");
-				cell.transform.Find("score").GetComponent<Text> ().color =new Color(255,162,0,255);
-				cell.transform.Find("name").GetComponent<Text> ().color =new Color(255,162,0,255);
+				cell.transform.Find("score").GetComponent<Text> ().color =new Color(1f, 162f / 255.0f, 0f, 1f);
+				cell.transform.Find("name").GetComponent<Text> ().color =new Color(1f, 162f / 255.0f, 0f, 1f);
 			}
 
 			cell.transform.Find("name").GetComponent<Text> ().text = name;

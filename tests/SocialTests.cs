@@ -1,5 +1,7 @@
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -134,6 +136,15 @@ public class SocialTests
             Assert.Equal(3, rows.GetChild(0).Find("place_holder").Find("Image").GetComponent<Image>().sprite.texture.width);
             Assert.Null(rows.GetChild(1).Find("place_holder").Find("Image").GetComponent<Image>().sprite);
             Assert.True(new Texture2D(1, 1).LoadImage(File.ReadAllBytes(leo)));
+
+            File.Delete(mia);
+            System.Environment.SetEnvironmentVariable("STANDIN_SERVER", "http://127.0.0.1:9");
+            Transform picture = rows.GetChild(0).Find("place_holder").Find("Image");
+            SocialLeaderBoard board = game.Find<SocialLeaderBoard>();
+            board.StartCoroutine((IEnumerator)typeof(SocialLeaderBoard).GetMethod("DownloadData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(board, new object[] { "2001", picture }));
+            game.Do("wait 0.1");
+            Assert.False(File.Exists(mia));
+            Assert.Equal(3, picture.GetComponent<Image>().sprite.texture.width);
         }
     }
 

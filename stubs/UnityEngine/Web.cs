@@ -14,11 +14,17 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         byte[] bytes;
 
-        public WWW(string url) { bytes = Web.Fetch(url, null, out _, out _); }
+        public string error { get; private set; }
+
+        public WWW(string url)
+        {
+            bytes = Web.Fetch(url, null, out string message, out _);
+            error = message;
+        }
 
         public Texture2D texture
         {
@@ -29,6 +35,8 @@ namespace UnityEngine
                 return result;
             }
         }
+
+        public void Dispose() { }
     }
 
     internal static class Web
