@@ -29,6 +29,7 @@ public class ScreenShotHandler : MonoBehaviour {
 
             byte[] byteArray = renderResult.EncodeToPNG();
             File.WriteAllBytes(Application.persistentDataPath + "/CameraScreenShot.png", byteArray);
+            Destroy(renderResult);
             Debug.Log("Saved Image");
 
             RenderTexture.ReleaseTemporary(renderTexture);
