@@ -2,7 +2,7 @@
 /// Google Play Games achievement and leaderboard IDs. Each value must match the ID configured for
 /// this game in the Play Console.
 /// </summary>
-public static class GPGSlds
+public static class GPGSIds
 {
 	public const string achievement_its_even_a_longer_journey = "YOUR_ACHIEVEMENT_ID_ITS_EVEN_A_LONGER_JOURNEY";
 	public const string achievement_kitty_loyal = "YOUR_ACHIEVEMENT_ID_KITTY_LOYAL";
