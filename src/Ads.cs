@@ -120,7 +120,7 @@ public class Ads : MonoBehaviour
 		}
 	}
 
-	public void Show_Rewarded_Vide0()
+	public void Show_Rewarded_Video()
 	{
 		_Rewarded_Ad.Show ();
 	}
@@ -249,7 +249,7 @@ public class Ads : MonoBehaviour
 
 	#endregion
 
-	#region Bannau Ads
+	#region Banner Ads
 	public void InitializeBanner()
 	{
 		if (bannerView != null)

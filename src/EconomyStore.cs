@@ -463,7 +463,7 @@ public class EconomyStore : MonoBehaviour
     public void AddTenCoinByWatchingVideo()
     {
         mTenCoinReward = true;
-        Ads.instance.Show_Rewarded_Vide0();
+        Ads.instance.Show_Rewarded_Video();
         gameObject.GetComponent<GameManager>().SoundManager.PlaySoundOnce(gameObject.GetComponent<GameManager>().SoundManager.mButtonSound);
 
     }
@@ -491,7 +491,7 @@ public class EconomyStore : MonoBehaviour
     public void OnUnlockButton()
     {
         secondPlayerUnlock = true;
-        Ads.instance.Show_Rewarded_Vide0();
+        Ads.instance.Show_Rewarded_Video();
         gameObject.GetComponent<GameManager>().SoundManager.PlaySoundOnce(gameObject.GetComponent<GameManager>().SoundManager.mButtonSound);
 
     }

@@ -72,12 +72,12 @@ public class GameManager : MonoBehaviour
         RewardedVideoPanel.transform.GetChild(0).GetChild(3).GetComponent<Button>().onClick.RemoveAllListeners();
         RewardedVideoPanel.transform.GetChild(0).GetChild(3).GetComponent<Button>().onClick.AddListener(() =>
         {
-            Ads.instance.Show_Rewarded_Vide0();
+            Ads.instance.Show_Rewarded_Video();
         });
         RewardedVideoPanel.transform.GetChild(0).GetChild(4).GetComponent<Button>().onClick.RemoveAllListeners();
         RewardedVideoPanel.transform.GetChild(0).GetChild(4).GetComponent<Button>().onClick.AddListener(() =>
         {
-            Ads.instance.Show_Rewarded_Vide0();
+            Ads.instance.Show_Rewarded_Video();
         });
 
         //add listener to mute button
