@@ -179,9 +179,9 @@ public class FacebookScript : MonoBehaviour
             {
                 mShowLeaderBoard = true;
 
-                bool s = PlayerPrefs.GetInt("FBLoggedIn", 0) != 1;//first time
+                bool firstTime = PlayerPrefs.GetInt("FBLoggedIn", 0) != 1;
 
-                if (s)
+                if (firstTime)
                 {
                     StartCoroutine(SubmitScore());
 

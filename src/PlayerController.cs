@@ -100,10 +100,10 @@ public class PlayerController : MonoBehaviour
 			PreviousCube.GetComponent<Animator> ().enabled = false;
 			PreviousCube.transform.GetChild (3).gameObject.SetActive (false);
 		}
-		float mtself = Time.time - previosTime;
-		if(mtself < 0.2f)
+		float timeSinceLastJump = Time.time - previosTime;
+		if(timeSinceLastJump < 0.2f)
 		{
-			mSpeedFactor = 0.02f / mtself;
+			mSpeedFactor = 0.02f / timeSinceLastJump;
 			if(mSpeedFactor > 0.2)
 				mSpeedFactor = 0.2f;
 		}

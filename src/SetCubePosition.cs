@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class SetCubePosition : StateMachineBehaviour
 {
-	public GameManager mcubePath;
+	public GameManager mGameManager;
      public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 		{
-     mcubePath = (GameManager)FindObjectOfType(typeof(GameManager));
+     mGameManager = (GameManager)FindObjectOfType(typeof(GameManager));
             Debug.Log("Exittttttttttttttttttttt");
-     mcubePath.counterCubeGeneratoer++;
-     mcubePath.cubeBool = true;
+     mGameManager.counterCubeGeneratoer++;
+     mGameManager.cubeBool = true;
 		}
 
 }

@@ -99,8 +99,8 @@ public class SocialLeaderBoard : MonoBehaviour {
 		for (int i = ChildCount -1; i >= 0; i--) {
 			GameObject.Destroy( mLBContent.GetChild (i).gameObject);
 		}
-		int ChildCount3 = mGlobalContent.childCount;
-		for (int i = ChildCount3 -1; i >= 0; i--) {
+		int GlobalChildCount = mGlobalContent.childCount;
+		for (int i = GlobalChildCount -1; i >= 0; i--) {
 			GameObject.Destroy( mGlobalContent.GetChild (i).gameObject);
 		}
 		pageCount = 1;
@@ -122,7 +122,7 @@ public class SocialLeaderBoard : MonoBehaviour {
 		if (list.Count == 0) {
 			string id = FacebookScript.mInstance.mFBUserId;
 			string textData = PlayerPrefs.GetInt ("HighestScore").ToString ();
-			GameObject cell = (GameObject)Instantiate (mLBCellprafab);
+			GameObject cell = Instantiate (mLBCellprafab);
 			cell.GetComponent<Image> ().sprite = mDarkBg;
 			cell.transform.Find("place_holder").GetComponent<Image> ().sprite = Resources.Load <Sprite>("leaderboard/Icon_Border_me");
 			cell.transform.Find("score").GetComponent<Text> ().color =new Color(1f, 162f / 255.0f, 0f, 1f);
@@ -137,10 +137,10 @@ public class SocialLeaderBoard : MonoBehaviour {
 
 
 		for (int i = 0; i < list.Count; i++) {
-			Dictionary<string,object> data2 = (Dictionary<string,object>)list [i];
-			string id = data2 ["fbid"].ToString ();
-			string textData = data2 ["score"].ToString ();
-			GameObject cell = (GameObject)Instantiate (mLBCellprafab);
+			Dictionary<string,object> entry = (Dictionary<string,object>)list [i];
+			string id = entry ["fbid"].ToString ();
+			string textData = entry ["score"].ToString ();
+			GameObject cell = Instantiate (mLBCellprafab);
 			// SetColor is the row index. Even rows are light and odd rows dark, and index + 1 is
 			// the rank shown.
 			if (SetColor % 2 == 0) {
@@ -335,16 +335,16 @@ public class SocialLeaderBoard : MonoBehaviour {
 		List<object> list = (List<object>)Json.Deserialize(data);
 		int SetColor = 0;
 		for (int i = 0; i < list.Count; i++) {
-			Dictionary<string,object> data2 = (Dictionary<string,object>)list [i];
-			string id = data2 ["fbid"].ToString ();
-			string textData = data2 ["score"].ToString ();
+			Dictionary<string,object> entry = (Dictionary<string,object>)list [i];
+			string id = entry ["fbid"].ToString ();
+			string textData = entry ["score"].ToString ();
 			string name = string.Empty;
-			if (data2.ContainsKey ("name")) {
-				name = data2 ["name"].ToString ();
+			if (entry.ContainsKey ("name")) {
+				name = entry ["name"].ToString ();
 			} else {
 				name = id;
 			}
-			GameObject cell = (GameObject)Instantiate (mLBCellprafab);
+			GameObject cell = Instantiate (mLBCellprafab);
 			if (SetColor % 2 == 0) {
 				cell.GetComponent<Image> ().sprite = mLightBg;
 			} else {

@@ -10,6 +10,6 @@ namespace Com.Google.Android.Gms.Common.Api
         /// <summary>
         /// Called with the finished result. R is limited to Result, so getStatus is always there.
         /// </summary>
-        void onResult(R arg_Result_1);
+        void onResult(R result);
     }
 }
